@@ -28,10 +28,8 @@ namespace SendMail.Tests
 
             Assert.Equal(0, code);
             var mail = Assert.Single(server.ReceivedEmail);
-            Assert.Contains("Alert Service", mail.Headers["From"]);
-            Assert.Contains("alerts@example.com", mail.Headers["From"]);
-            Assert.Contains("Help Desk", mail.Headers["Reply-To"]);
-            Assert.Contains("help@example.com", mail.Headers["Reply-To"]);
+            Assert.Equal("\"Alert Service\" <alerts@example.com>", mail.Headers["From"]);
+            Assert.Equal("\"Help Desk\" <help@example.com>", mail.Headers["Reply-To"]);
             Assert.Equal(new[] { "ann@example.com", "bob@example.com" }, System.Array.ConvertAll(mail.ToAddresses, a => a.Address));
             Assert.Equal("Disk full", mail.Subject);
             Assert.Contains("Server one is out of space.", mail.MessageParts[0].BodyData);

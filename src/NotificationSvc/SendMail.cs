@@ -61,14 +61,14 @@ namespace SendMail
         /// <returns>true = OK | false = NOK</returns>
         static bool sendMail()
         {
-            SmtpClient smtp = new SmtpClient(host);
-            //We dont use the from in basic init as we need to set display name
-            MailMessage mail = new MailMessage("blah@iwillbereplaced.com", to, subject, body);
-            mail.From = new MailAddress(from, fromVerbose);
-            mail.ReplyTo = new MailAddress(replyTo, replyToVerbose);
-
             try
             {
+                SmtpClient smtp = new SmtpClient(host);
+                //We dont use the from in basic init as we need to set display name
+                MailMessage mail = new MailMessage("blah@iwillbereplaced.com", to, subject, body);
+                mail.From = new MailAddress(from, fromVerbose);
+                mail.ReplyTo = new MailAddress(replyTo, replyToVerbose);
+
                 smtp.Send(mail);
                 return true;
             }

@@ -41,6 +41,7 @@ namespace SendMail.Tests
             var (code, _) = Run("127.0.0.1", "a@example.com", "A", "b@example.com", "B", "c@example.com", "s", "b");
 
             Assert.Equal(1, code);
+            Assert.Equal(1, Run("127.0.0.1", "not-an-address", "A", "b@example.com", "B", "c@example.com", "s", "b").code);
         }
 
         [Fact]

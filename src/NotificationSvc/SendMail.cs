@@ -30,7 +30,7 @@ namespace SendMail
                 displayUsage();
                 result = RESULT_INVALID_ARGS;
             }
-            System.Environment.Exit(result);
+            Environment.Exit(result);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace SendMail
 
         static void displayUsage()
         {
-            System.Console.WriteLine("Required Arguments: host from fromVerbose replyTo replyToVerbose to subject body");
+            Console.WriteLine("Required Arguments: host from fromVerbose replyTo replyToVerbose to subject body");
         }
     }
 }

@@ -24,7 +24,7 @@ namespace SendMail
         {
             int result;
             if (getArgs(args))
-                result = (sendMail()) ? RESULT_SUCCESS : RESULT_EMAIL_SEND_FAILED;
+                result = sendMail() ? RESULT_SUCCESS : RESULT_EMAIL_SEND_FAILED;
             else
             {
                 displayUsage();
